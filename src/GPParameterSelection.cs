@@ -19,7 +19,7 @@ namespace LorroFen
         string sUserID = string.Empty;
         string sPassword = string.Empty;
         string strAppPath = string.Empty;
-        string strConn = string.Empty;
+        internal string strConn = string.Empty;
       
         bool b_BinaryStreamInstalled = false;
         public GPParameterSelection()
@@ -1232,7 +1232,7 @@ namespace LorroFen
                     }
                     // The program is started without waiting for it. The data and config files
                     // stay in the temp folder.
-                    Process.Start(strAppPath + "AATRIXFORMS.EXE", "/v " + strFormCode + " /cfg " + strConfigDir);
+                    Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigDir);
                 }
             }
             catch (Exception ex)
@@ -1311,7 +1311,7 @@ namespace LorroFen
                 {
                     strFormCode = "GPD001";
                 }
-                Process.Start(strAppPath + "AATRIXFORMS.EXE", "/v " + strFormCode + " /cfg " + strConfigDir);
+                Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigDir);
 
             }
             catch (Exception ex)
