@@ -37,7 +37,9 @@ namespace LorroFen
                     }
                 }
             }
-            File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BratalinForms.log"),
+            // GP starts this program by a path with backslashes, which Mono reads as part of the name.
+            string strFolder = Path.GetDirectoryName(typeof(BratalinForms).Assembly.Location.Replace('\\', '/'));
+            File.AppendAllText(Path.Combine(strFolder, "BratalinForms.log"),
                 "FormCode=" + strFormCode + " Mode=" + strMode + " Form=" + oConfig.Read("CONFIG", "Form") +
                 " Company=" + oConfig.Read("CONFIG", "Company") + " DataFile=" + strDataFile +
                 " RCP=" + intRecipients + Environment.NewLine);
