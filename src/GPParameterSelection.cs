@@ -1398,6 +1398,7 @@ namespace LorroFen
                 {
                     strDex = strDex + "BratalinTemp\\";
                 }
+                Directory.CreateDirectory(strDex);
                 strConfigFile = strDex + "GPConfig.ini";
                 if (File.Exists(strConfigFile))
                 {
