@@ -102,7 +102,7 @@ namespace LorroFen.Tests
             System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 };
             oTimer.Tick += (s, e) =>
             {
-                foreach (Form oForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                foreach (Form oForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.DialogResult == DialogResult.None).ToList())
                 {
                     FieldInfo oText = oForm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (oText != null)

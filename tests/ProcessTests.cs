@@ -6,9 +6,12 @@ namespace LorroFen.Tests
 {
     public class ProcessTests : GPTestBase
     {
-        const string strPayer = "PYR\t12-3456789\tFabrikam, Inc.\t\t\t\t\t\t1 Main St\tFargo\tND\t58102\t7015550100\t\tHead Office\tAnn Lee\t\t7015550101\t\t\t\t";
-        const string strAcme = "RCP\t11-1111111\t1\tAcme Corp\t\t\t\tBob\t\t2 Oak St\t\tFargo\tND\t58103\tA-1\t\t\t\t\t\t\t\t";
+        internal const string strPayer = "PYR\t12-3456789\tFabrikam, Inc.\t\t\t\t\t\t1 Main St\tFargo\tND\t58102\t7015550100\t\tHead Office\tAnn Lee\t\t7015550101\t\t\t\t";
+        internal const string strAcme = "RCP\t11-1111111\t1\tAcme Corp\t\t\t\tBob\t\t2 Oak St\t\tFargo\tND\t58103\tA-1\t\t\t\t\t\t\t\t";
         const string strMaple = "RCP\t22-2222222\t1\tMaple Ltd\t\t\t\tSue\t\t3 Elm Rd\t\tToronto\t\t\tA-2\t\t\tCanada\tM5V 2T6\tCA\t\t\t";
+
+        internal static readonly string[] strJane = { "RCP\t111-11-1111\t2\t\tJane\tQ\tDoe\t\t\t5 Pine St\t\tFargo\tND\t58104\t\t\t\t\t\t\t\t\t",
+            "RRG\t1000.00\t800.00\t\t\t0.00\t160.00\t0.00\t0.00\t7\tX\t0.00\t0.00\t100.00\t\t", "RRS\tND\t\t800.00\t160.00" };
 
         public static TheoryData<string, string, string[]> Types = new TheoryData<string, string, string[]>
         {
@@ -18,9 +21,8 @@ namespace LorroFen.Tests
             { "MISC", "1099-MISC", new[] { strAcme, "RMG\t100.12\t0\t0\t20.00\t0\t0\t500.00\t0\t\t0\t0\t0\t\t0\t0\t", "RMS\tND\t\t600.12\t30.00",
                 strMaple, "RMG\t0\t0\t0\t0\t0\t0\t250.50\t0\t\t0\t0\t0\t\t0\t0\t", "RMS\tON\t\t250.50\t0" } },
             // E2 has no 'PRIMARY' address, so its address fields and its RRS line are left out.
-            { "R", "1099-R", new[] { "RCP\t111-11-1111\t2\t\tJane\tQ\tDoe\t\t\t5 Pine St\t\tFargo\tND\t58104\t\t\t\t\t\t\t\t\t",
-                "RRG\t1000.00\t800.00\t\t\t0.00\t160.00\t0.00\t0.00\t7\tX\t0.00\t0.00\t100.00\t\t", "RRS\tND\t\t800.00\t160.00",
-                "RCP\t222-22-2222\t2\t\tRaj\tK\tPatel\t\t\t\t\t\t\t\t", "RRG\t500.00\t500.00\t\t\t0.00\t0.00\t0.00\t0.00\t1\t\t0.00\t0.00\t100.00\t\t" } },
+            { "R", "1099-R", strJane.Concat(new[] {
+                "RCP\t222-22-2222\t2\t\tRaj\tK\tPatel\t\t\t\t\t\t\t\t", "RRG\t500.00\t500.00\t\t\t0.00\t0.00\t0.00\t0.00\t1\t\t0.00\t0.00\t100.00\t\t" }).ToArray() },
         };
 
         [Theory]
