@@ -99,20 +99,31 @@ namespace LorroFen.Tests
 
         protected void WhileAnswering(Action act)
         {
+            // A failure inside the dialog's own loop closes the dialog and fails the test after it,
+            // rather than leaving the dialog open.
+            Exception oError = null;
             System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 };
             oTimer.Tick += (s, e) =>
             {
                 foreach (Form oForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.DialogResult == DialogResult.None).ToList())
                 {
                     FieldInfo oText = oForm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (oText != null)
+                    try
                     {
-                        Messages.Add((string)oText.GetValue(oForm));
-                        oForm.Close();
+                        if (oText != null)
+                        {
+                            Messages.Add((string)oText.GetValue(oForm));
+                            oForm.Close();
+                        }
+                        else
+                        {
+                            AnswerDialog(oForm);
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        AnswerDialog(oForm);
+                        oError = oError ?? ex;
+                        oForm.Close();
                     }
                 }
             };
@@ -124,6 +135,10 @@ namespace LorroFen.Tests
             finally
             {
                 oTimer.Dispose();
+            }
+            if (oError != null)
+            {
+                throw oError;
             }
         }
 
