@@ -105,6 +105,7 @@ namespace LorroFen
                     {
                         MessageBox.Show("No file selected");
                         this.Close();
+                        return;
                     }
                     strAppPath = openFileDialog1.FileName;
                     DirectoryInfo directory = System.IO.Directory.GetParent(strAppPath);
@@ -488,11 +489,12 @@ namespace LorroFen
                             // For 1099-R, the recipients are employees that have a UPR10103 row
                             // for the year. The 'PRIMARY' address is left-joined, so an employee
                             // without an address is still listed, with NULL address fields.
-                            strCMD = "select EMP.EMPLOYID, EMP.SOCSCNUM,EMP.FRSTNAME, EMP.MIDLNAME,EMP.LASTNAME,EMPADDR.ADDRESS1, EMPADDR.ADDRESS2, EMPADDR.ADDRESS3, EMPADDR.CITY, EMPADDR.STATE, EMPADDR.ZIPCODE, EMPADDR.COUNTRY,  EMPADDR.Foreign_StateProvince, EMPADDR.Foreign_Postal_Code, EMPADDR.CCode FROM UPR00100 EMP   INNER JOIN UPR10103 PR on EMP.EMPLOYID = PR.EMPLOYID  LEFT OUTER JOIN UPR00102 EMPADDR ON EMP.EMPLOYID=EMPADDR.EMPLOYID AND EMPADDR.ADRSCODE='PRIMARY' inner join B3980200 B on B.employid = EMP.EMPLOYID where PR.RPTNGYR=" + Convert.ToString(cmbYear.SelectedItem).Trim() + " and (B.BSSI_Facility_ID=" + strConOR + ")";
+                            // DISTINCT lists an employee with several year rows or facilities once.
+                            strCMD = "select distinct EMP.EMPLOYID, EMP.SOCSCNUM,EMP.FRSTNAME, EMP.MIDLNAME,EMP.LASTNAME,EMPADDR.ADDRESS1, EMPADDR.ADDRESS2, EMPADDR.ADDRESS3, EMPADDR.CITY, EMPADDR.STATE, EMPADDR.ZIPCODE, EMPADDR.COUNTRY,  EMPADDR.Foreign_StateProvince, EMPADDR.Foreign_Postal_Code, EMPADDR.CCode FROM UPR00100 EMP   INNER JOIN UPR10103 PR on EMP.EMPLOYID = PR.EMPLOYID  LEFT OUTER JOIN UPR00102 EMPADDR ON EMP.EMPLOYID=EMPADDR.EMPLOYID AND EMPADDR.ADRSCODE='PRIMARY' inner join B3980200 B on B.employid = EMP.EMPLOYID where PR.RPTNGYR=" + Convert.ToString(cmbYear.SelectedItem).Trim() + " and (B.BSSI_Facility_ID=" + strConOR + ")";
                         }
                         else
                         {
-                            strCMD = "select EMP.EMPLOYID, EMP.SOCSCNUM,EMP.FRSTNAME, EMP.MIDLNAME,EMP.LASTNAME,EMPADDR.ADDRESS1, EMPADDR.ADDRESS2, EMPADDR.ADDRESS3, EMPADDR.CITY, EMPADDR.STATE, EMPADDR.ZIPCODE, EMPADDR.COUNTRY,  EMPADDR.Foreign_StateProvince, EMPADDR.Foreign_Postal_Code, EMPADDR.CCode FROM UPR00100 EMP   INNER JOIN UPR10103 PR on EMP.EMPLOYID = PR.EMPLOYID  LEFT OUTER JOIN UPR00102 EMPADDR ON EMP.EMPLOYID=EMPADDR.EMPLOYID AND EMPADDR.ADRSCODE='PRIMARY' where PR.RPTNGYR=" + Convert.ToString(cmbYear.SelectedItem).Trim();
+                            strCMD = "select distinct EMP.EMPLOYID, EMP.SOCSCNUM,EMP.FRSTNAME, EMP.MIDLNAME,EMP.LASTNAME,EMPADDR.ADDRESS1, EMPADDR.ADDRESS2, EMPADDR.ADDRESS3, EMPADDR.CITY, EMPADDR.STATE, EMPADDR.ZIPCODE, EMPADDR.COUNTRY,  EMPADDR.Foreign_StateProvince, EMPADDR.Foreign_Postal_Code, EMPADDR.CCode FROM UPR00100 EMP   INNER JOIN UPR10103 PR on EMP.EMPLOYID = PR.EMPLOYID  LEFT OUTER JOIN UPR00102 EMPADDR ON EMP.EMPLOYID=EMPADDR.EMPLOYID AND EMPADDR.ADRSCODE='PRIMARY' where PR.RPTNGYR=" + Convert.ToString(cmbYear.SelectedItem).Trim();
                         }
 
                     }
@@ -1219,6 +1221,8 @@ namespace LorroFen
                     // The config file refers to the data file by path, so the data file name must
                     // be passed through.
                     strConfigDir = WriteConfigFile("process", strFileName, strPayerTIN);
+                    if (strConfigDir == string.Empty)
+                    { return; }
                     // Build an argument string for the process.
                     // The first parameter is the path and name of the config file.
                     strConfigDir = "\"" + strConfigDir + "\"";
@@ -1299,6 +1303,8 @@ namespace LorroFen
                     }
                 }
                 strConfigDir = WriteConfigFile("history", "", strPayerTIN);
+                if (strConfigDir == string.Empty)
+                { return; }
 
                 // Build an argument string for the process.
                 // The first parameter is the path and name of the config file.
@@ -1364,8 +1370,8 @@ namespace LorroFen
             }
         }
         /// <summary>
-        /// Writes GPConfig.ini for the forms program and returns its path. The path is returned
-        /// even if writing fails, because the exception is only shown to the user.
+        /// Writes GPConfig.ini for the forms program and returns its path, or an empty string when
+        /// writing fails, so that the caller starts nothing.
         /// </summary>
         private String WriteConfigFile(String strProcessOrHistory,String strFileName,String strPayerTIN) 
         {
@@ -1449,6 +1455,7 @@ namespace LorroFen
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                strConfigFile = string.Empty;
             }
             return strConfigFile;
         }

@@ -7,7 +7,7 @@ namespace LorroFen.Tests
 {
     /// <summary>
     /// With BSSI39.DIC in the GP folder. EIN 91-0000001 has facilities 1 and 2; ACME's voucher V103
-    /// and vendor BIRCH belong to facility 3, E1 to facility 1 and E2 to facility 3.
+    /// and vendor BIRCH belong to facility 3, E1 to facilities 1 and 2 and E2 to facility 3.
     /// </summary>
     public class FacilityTests : GPTestBase
     {

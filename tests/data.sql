@@ -1,5 +1,6 @@
 -- The company data the tests run on: a payer, vendors with 1099 amounts, employees, and the facility
--- tables (EIN 91-0000001 has facilities 1 and 2, EIN 92-0000002 has facility 3).
+-- tables (EIN 91-0000001 has facilities 1 and 2, EIN 92-0000002 has facility 3). E2 has two 2015 rows
+-- in UPR10103 and E1 two facilities; each is still one recipient.
 DELETE FROM DYNAMICS.SY01500; DELETE FROM SY00600; DELETE FROM PM00200; DELETE FROM PM00204; DELETE FROM PM30300;
 DELETE FROM UPR00100; DELETE FROM UPR00102; DELETE FROM UPR10103; DELETE FROM B3900100; DELETE FROM B3920200; DELETE FROM B3980200;
 INSERT INTO DYNAMICS.SY01500 VALUES (1, 'Primary', '12-3456789');
@@ -15,9 +16,10 @@ INSERT INTO UPR00100 VALUES ('E1', '111-11-1111', 'Jane', 'Q', 'Doe'), ('E2', '2
 INSERT INTO UPR00102 VALUES ('E1', 'PRIMARY', '5 Pine St', '', '', 'Fargo', 'ND', '58104', 'USA', '', '', 'US'),
   ('E2', 'HOME', '6 Lake Dr', '', '', 'Fargo', 'ND', '58105', 'USA', '', '', 'US');
 INSERT INTO UPR10103 (RPTNGYR, EMPLOYID, GROSDIST, TAMD1099, CAPTLGAIN, FEDITXWH, EMPLECTR, NTREALAP, DSTCODE1, IRASEPCB, OTAM1099, OTPC1099, TTLTDSTPC)
-  VALUES (2015, 'E1', 1000, 800, 0, 160, 0, 0, 7, 1, 0, 0, 100), (2015, 'E2', 500, 500, 0, 0, 0, 0, 1, 0, 0, 0, 100);
+  VALUES (2015, 'E1', 1000, 800, 0, 160, 0, 0, 7, 1, 0, 0, 100), (2015, 'E2', 500, 500, 0, 0, 0, 0, 1, 0, 0, 0, 100),
+  (2015, 'E2', 500, 500, 0, 0, 0, 0, 1, 0, 0, 0, 100);
 INSERT INTO B3900100 VALUES ('1', '91-0000001'), ('2', '91-0000001'), ('3', '92-0000002');
 INSERT INTO PM30300 VALUES ('V100', 'ACME', '2015-02-01', 1, 4, 1, 300), ('V101', 'ACME', '2015-05-01', 1, 4, 7, 200),
   ('V102', 'BIRCH', '2015-06-01', 1, 4, 1, 999), ('V103', 'ACME', '2015-07-01', 1, 4, 1, 50);
 INSERT INTO B3920200 VALUES ('V100', 'ACME', '1'), ('V101', 'ACME', '2'), ('V102', 'BIRCH', '3'), ('V103', 'ACME', '3');
-INSERT INTO B3980200 VALUES ('E1', '1'), ('E2', '3');
+INSERT INTO B3980200 VALUES ('E1', '1'), ('E1', '2'), ('E2', '3');
