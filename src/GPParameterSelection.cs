@@ -233,11 +233,8 @@ namespace LorroFen
         private void btnProcess_Click(object sender, EventArgs e)
         {
             String strCMD;
-            String strQWResult = String.Empty;
-            String strQXResult = String.Empty;
             String strFileName = String.Empty;
             String strPayerTIN = String.Empty;
-            String strPaymentAmount = String.Empty;
             String strFormCode = String.Empty;
             String sDirPath = String.Empty;
             
@@ -365,12 +362,12 @@ namespace LorroFen
                         // the export.
                         if (b_BinaryStreamInstalled)
                         {
-                            Form oBinaryStreamDlg = new BinaryStreamDlg();
+                            BinaryStreamDlg oBinaryStreamDlg = new BinaryStreamDlg();
                             DialogResult result;
                             result = oBinaryStreamDlg.ShowDialog(this);
                             if (result == DialogResult.OK)
                             {
-                                strPayerTIN = ((LorroFen.BinaryStreamDlg)(oBinaryStreamDlg)).SelectedEin;
+                                strPayerTIN = oBinaryStreamDlg.SelectedEin;
                                 if (strPayerTIN == "")
                                 {
                                     MessageBox.Show("No EIN selected");
@@ -378,7 +375,7 @@ namespace LorroFen
                                 }
                                 else
                                 {
-                                    arrSelectedFacility = ((LorroFen.BinaryStreamDlg)(oBinaryStreamDlg)).SelectedFacility;
+                                    arrSelectedFacility = oBinaryStreamDlg.SelectedFacility;
                                 }
                             }
                             else
@@ -835,7 +832,6 @@ namespace LorroFen
                                         // Math.Round on a decimal uses banker's rounding by
                                         // default. For example, 12.345 becomes 12.34 and 12.355
                                         // becomes 12.36.
-                                        strPaymentAmount = Convert.ToString(Math.Round(Convert.ToDecimal(TEN99Row["TEN99AMNT"]), 2));
                                         tempAmt = Math.Round(Convert.ToDecimal(TEN99Row["TEN99AMNT"]), 2);
                                     }
                                     //Make sum of Amount 
@@ -1265,13 +1261,13 @@ namespace LorroFen
 
                 if (b_BinaryStreamInstalled)
                 {
-                    Form oBinaryStreamDlg = new BinaryStreamDlg();
+                    BinaryStreamDlg oBinaryStreamDlg = new BinaryStreamDlg();
             
                     DialogResult result;
                     result = oBinaryStreamDlg.ShowDialog(this);
                     if (result == DialogResult.OK)
                     {
-                        strPayerTIN = ((LorroFen.BinaryStreamDlg)(oBinaryStreamDlg)).SelectedEin;
+                        strPayerTIN = oBinaryStreamDlg.SelectedEin;
                         if (strPayerTIN == "")
                         {
                             MessageBox.Show("No EIN selected");
