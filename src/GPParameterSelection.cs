@@ -157,22 +157,22 @@ namespace LorroFen
                 dividendRow["Value"] = "2";
                 table.Rows.Add(dividendRow);
 
-                DataRow retirementRow = table.NewRow();
-                retirementRow["TaxType"] = "INT";
-                retirementRow["Value"] = "3";
-                table.Rows.Add(retirementRow);
+                DataRow interestRow = table.NewRow();
+                interestRow["TaxType"] = "INT";
+                interestRow["Value"] = "3";
+                table.Rows.Add(interestRow);
 
                 DataRow otherIncomeRow = table.NewRow();
                 otherIncomeRow["TaxType"] = "MISC";
                 otherIncomeRow["Value"] = "4";
                 table.Rows.Add(otherIncomeRow);
 
-                DataRow elegibleRolloverRow = table.NewRow();
-                elegibleRolloverRow["TaxType"] = "R";
+                DataRow retirementRow = table.NewRow();
+                retirementRow["TaxType"] = "R";
                 // Type "5" is handled differently from the others: its recipients and amounts come
                 // from payroll tables rather than vendor 1099 tables.
-                elegibleRolloverRow["Value"] = "5";
-                table.Rows.Add(elegibleRolloverRow);
+                retirementRow["Value"] = "5";
+                table.Rows.Add(retirementRow);
                 
                 
                 cmbTaxType.DataSource = table;
@@ -191,7 +191,7 @@ namespace LorroFen
         /// </summary>
         private string GetPayerTIN(string strState)
         {
-            string strcon = strConn;
+            string strCompanyConn = strConn;
 
             // The shared connection field is pointed at the DYNAMICS database for this one query.
             // It is put back at the end of the method because every other query relies on the
@@ -209,7 +209,7 @@ namespace LorroFen
             conn.Close();
             conn.Dispose();
 
-            strConn = strcon;
+            strConn = strCompanyConn;
 
             // A NULL column value comes back as DBNull and is mapped to an empty string. The
             // callers treat an empty or all-blank TIN as missing.
@@ -251,7 +251,7 @@ namespace LorroFen
             decimal decPart10 = 0;
             decimal decPart11 = 0;
             String strCountryCode = String.Empty;
-            decimal decPart9US = 0;
+            decimal decPart9Foreign = 0;
 
 
             //For 1099_INT
@@ -263,7 +263,7 @@ namespace LorroFen
             decimal decPartInt14 = 0;
             decimal decPartInt10 = 0;
 
-            String strConfigDir = string.Empty;
+            String strConfigFile = string.Empty;
 
             //1099-MISC
             decimal decPartM1 = 0;
@@ -525,10 +525,10 @@ namespace LorroFen
                     }
                     
                     // Fetch Vendor Details 
-                    SqlDataAdapter myDataAdapterQW = new SqlDataAdapter(strCMD, con);
+                    SqlDataAdapter myDataAdapterVendor = new SqlDataAdapter(strCMD, con);
                     DataSet vendorDataSet = new DataSet();
                     con.Open();
-                    myDataAdapterQW.Fill(vendorDataSet, "VENDOR");
+                    myDataAdapterVendor.Fill(vendorDataSet, "VENDOR");
                     con.Close();
                     // Each recipient's RCP line is written and flushed before its summary lines,
                     // so every recipient's block stays contiguous in the file.
@@ -754,12 +754,12 @@ namespace LorroFen
                         {
                             strCMD = "SELECT RPTNGYR, LASTNAME, FRSTNAME, MIDLNAME, ADDRESS1, ADDRESS2, ADDRESS3, CITY, STATE, ZIPCODE, EMPLOYID, SOCSCNUM, DEPRTMNT,  GROSDIST, TXBAMNDT, TAMD1099, TOTDSTCB, CAPTLGAIN, FEDITXWH, EMPLECTR, NTREALAP, DSTCODE1, DSTCODE2, DSTCODE3, IRASEPCB,   OTAM1099, OTPC1099, TTLTDSTPC, STATWGS1, STATWGS2, STAINTX1, STAINTX2, STATECD1, STATECD2, ESTIDNR1, ESTIDBR2, LCLWGES1,   LCLWGS2, LCLINTX2, LCLINTX1, LCLCODE1, LCLCODE2, Y1099RFC, EMPLSUFF  FROM UPR10103 where RPTNGYR=" + Convert.ToString(cmbYear.SelectedItem).Trim() + " and EMPLOYID=@EMPLOYID";
 
-                            SqlCommand cmdSelectQX = new SqlCommand(strCMD, con);
-                            cmdSelectQX.Parameters.AddWithValue("@EMPLOYID", Convert.ToString(VendorRow["EMPLOYID"]));
-                            SqlDataAdapter myDataAdapterQX = new SqlDataAdapter(cmdSelectQX);
+                            SqlCommand cmdSelectSummary = new SqlCommand(strCMD, con);
+                            cmdSelectSummary.Parameters.AddWithValue("@EMPLOYID", Convert.ToString(VendorRow["EMPLOYID"]));
+                            SqlDataAdapter myDataAdapterSummary = new SqlDataAdapter(cmdSelectSummary);
                             recordDataSet = new DataSet();
                             con.Open();
-                            myDataAdapterQX.Fill(recordDataSet, "UPR10103");
+                            myDataAdapterSummary.Fill(recordDataSet, "UPR10103");
                             con.Close();
                         }
                         else
@@ -787,12 +787,12 @@ namespace LorroFen
                                 strCMD = "select TEN99BOXNUMBER, TEN99AMNT from pm00204 where vendorid=@VENDORID  and year1=" + Convert.ToString(cmbYear.SelectedItem).Trim() + " and ten99type=" + Convert.ToString(cmbTaxType.SelectedValue) + " and ten99amnt > 0 order by TEN99BOXNUMBER";
                             }
 
-                            SqlCommand cmdSelectQX = new SqlCommand(strCMD, con);
-                            cmdSelectQX.Parameters.AddWithValue("@VENDORID", Convert.ToString(VendorRow["VENDORID"]));
-                            SqlDataAdapter myDataAdapterQX = new SqlDataAdapter(cmdSelectQX);
+                            SqlCommand cmdSelectSummary = new SqlCommand(strCMD, con);
+                            cmdSelectSummary.Parameters.AddWithValue("@VENDORID", Convert.ToString(VendorRow["VENDORID"]));
+                            SqlDataAdapter myDataAdapterSummary = new SqlDataAdapter(cmdSelectSummary);
                             recordDataSet = new DataSet();
                             con.Open();
-                            myDataAdapterQX.Fill(recordDataSet, "TEN99VENRECORD");
+                            myDataAdapterSummary.Fill(recordDataSet, "TEN99VENRECORD");
                             con.Close();
                         }
 
@@ -811,7 +811,7 @@ namespace LorroFen
                             decPart9 = 0;
                             decPart10 = 0;
                             decPart11 = 0;
-                            decPart9US = 0;
+                            decPart9Foreign = 0;
 
                             // This column name must match the SELECT list of whichever query
                             // filled recordDataSet.
@@ -870,7 +870,7 @@ namespace LorroFen
                                             // together with the country.
                                             if (Convert.ToString(VendorRow["COUNTRY"]).Trim().ToUpper() != "USA")
                                             {
-                                                decPart9US = decPart9US + tempAmt;
+                                                decPart9Foreign = decPart9Foreign + tempAmt;
                                             }
                                             break;
                                         case 11:
@@ -904,11 +904,11 @@ namespace LorroFen
                             strBuilder.Append("\n");
                             // The foreign RDF line is written only when there is a foreign amount
                             // or when decPart7 (box 8) is positive.
-                            if (decPart9US > 0 || decPart7 > 0)
+                            if (decPart9Foreign > 0 || decPart7 > 0)
                             {
                                 strBuilder.Append("RDF" + "\t");
                                 strBuilder.Append(Convert.ToString(VendorRow["COUNTRY"]).Trim() + "\t");
-                                strBuilder.Append(decPart9US.ToString() + "\t");
+                                strBuilder.Append(decPart9Foreign.ToString() + "\t");
                                 strBuilder.Append(decPart7.ToString());
                                 strBuilder.Append("\r");
                                 strBuilder.Append("\n");
@@ -1216,12 +1216,12 @@ namespace LorroFen
                     outputFile.Close();
                     // The config file refers to the data file by path, so the data file name must
                     // be passed through.
-                    strConfigDir = WriteConfigFile("process", strFileName, strPayerTIN);
-                    if (strConfigDir == string.Empty)
+                    strConfigFile = WriteConfigFile("process", strFileName, strPayerTIN);
+                    if (strConfigFile == string.Empty)
                     { return; }
                     // Build an argument string for the process.
                     // The first parameter is the path and name of the config file.
-                    strConfigDir = "\"" + strConfigDir + "\"";
+                    strConfigFile = "\"" + strConfigFile + "\"";
                     if (b_BinaryStreamInstalled)
                     {
                         strFormCode = "BIS049";
@@ -1232,7 +1232,7 @@ namespace LorroFen
                     }
                     // The program is started without waiting for it. The data and config files
                     // stay in the temp folder.
-                    Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigDir);
+                    Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigFile);
                 }
             }
             catch (Exception ex)
@@ -1253,7 +1253,7 @@ namespace LorroFen
         {
             int intExit = 0;
             String strFormCode = "";
-            String strConfigDir = string.Empty;
+            String strConfigFile = string.Empty;
             String strPayerTIN = string.Empty;
             ArrayList arrSelectedFacility = new System.Collections.ArrayList();
             try
@@ -1298,13 +1298,13 @@ namespace LorroFen
                         return;
                     }
                 }
-                strConfigDir = WriteConfigFile("history", "", strPayerTIN);
-                if (strConfigDir == string.Empty)
+                strConfigFile = WriteConfigFile("history", "", strPayerTIN);
+                if (strConfigFile == string.Empty)
                 { return; }
 
                 // Build an argument string for the process.
                 // The first parameter is the path and name of the config file.
-                strConfigDir = "\"" + strConfigDir + "\"";
+                strConfigFile = "\"" + strConfigFile + "\"";
                 if (b_BinaryStreamInstalled)
                 {
                     strFormCode = "BIS049";
@@ -1313,7 +1313,7 @@ namespace LorroFen
                 {
                     strFormCode = "GPD001";
                 }
-                Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigDir);
+                Process.Start(strAppPath + "BratalinForms.exe", "/v " + strFormCode + " /cfg " + strConfigFile);
 
             }
             catch (Exception ex)
@@ -1332,21 +1332,21 @@ namespace LorroFen
         /// </summary>
         private bool Validation()
         {
-            int mInt = 1;
-            string mstrMessage = string.Empty;
+            int intValid = 1;
+            string strMessage = string.Empty;
 
             try
             {
                 if (cmbTaxType.SelectedIndex == 0)
                 {
-                    mInt = 0;
-                    mstrMessage = mstrMessage + "1099 Tax Type \n";
+                    intValid = 0;
+                    strMessage = strMessage + "1099 Tax Type \n";
                 }
 
                 if (cmbYear.SelectedIndex == 0)
                 {
-                    mInt = 0;
-                    mstrMessage = mstrMessage + "Year \n";
+                    intValid = 0;
+                    strMessage = strMessage + "Year \n";
                 }
 
             }
@@ -1355,9 +1355,9 @@ namespace LorroFen
                 MessageBox.Show(ex.Message);
             }
 
-            if (mInt == 0)
+            if (intValid == 0)
             {
-                MessageBox.Show(mstrMessage, "Please provide details for the following fields:");
+                MessageBox.Show(strMessage, "Please provide details for the following fields:");
                 return false;
             }
             else
@@ -1373,7 +1373,7 @@ namespace LorroFen
         {
             INIFile oConfigFile = null;
             string strConfigFile = string.Empty;
-            string strDex = string.Empty;
+            string sDirPath = string.Empty;
             string strFormDesc = string.Empty;
             string strFormCode = string.Empty;
 
@@ -1391,17 +1391,17 @@ namespace LorroFen
             {
                 // This folder choice must stay identical to the one in btnProcess_Click, because
                 // DataFile is built from it.
-                strDex = Path.GetTempPath();
-                if (strDex == string.Empty)
+                sDirPath = Path.GetTempPath();
+                if (sDirPath == string.Empty)
                 {
-                    strDex = strAppPath;
+                    sDirPath = strAppPath;
                 }
                 else
                 {
-                    strDex = strDex + "BratalinTemp\\";
+                    sDirPath = sDirPath + "BratalinTemp\\";
                 }
-                Directory.CreateDirectory(strDex);
-                strConfigFile = strDex + "GPConfig.ini";
+                Directory.CreateDirectory(sDirPath);
+                strConfigFile = sDirPath + "GPConfig.ini";
                 if (File.Exists(strConfigFile))
                 {
                     // The old file is deleted so that a history run does not keep the Form and
@@ -1437,7 +1437,7 @@ namespace LorroFen
                     // line.
                     oConfigFile.Write("CONFIG", "Vendor", strFormCode);
                     oConfigFile.Write("CONFIG", "Form", strFormDesc);
-                    oConfigFile.Write("CONFIG", "DataFile", strDex + strFileName);
+                    oConfigFile.Write("CONFIG", "DataFile", sDirPath + strFileName);
                     oConfigFile.Write("CONFIG", "Company", strPayerTIN);
                 }
                 else
