@@ -250,7 +250,6 @@ namespace LorroFen
             decimal decPart9 = 0;
             decimal decPart10 = 0;
             decimal decPart11 = 0;
-            String strCountryCode = String.Empty;
             decimal decPart9Foreign = 0;
 
 
@@ -982,7 +981,6 @@ namespace LorroFen
 
                         if (Convert.ToString(cmbTaxType.SelectedValue) == "4")
                         {
-                            strCountryCode = string.Empty;
                             decPartM1 = 0;
                             decPartM2 = 0;
                             decPartM3 = 0;
